@@ -11,7 +11,7 @@ public class GameState
         Meeting,
     }
 
-    public EGameState Current { get; set; }
+    public EGameState Current { get; }
 }
 
 public class GameManager
@@ -20,9 +20,9 @@ public class GameManager
 
     public static GameState State { get; internal set; }
 
-    public int Score { get; set; }
+    public int Score { get; }
 
-    public int MaxScore { get; set; }
+    public int MaxScore { get; }
 
     /// <summary>Début de partie : le jeu construit la table « UI Text » de la locale choisie.</summary>
     public void Spawned() { On.GameManager.SpawnedChain(this); }
@@ -42,7 +42,6 @@ public class PlayerController
     public enum PlayerRole
     {
         Villager,
-        Wolf,
         Hunter,
     }
 

@@ -28,7 +28,7 @@ namespace UnityEngine
         /// <summary>Crée le composant et appelle son <c>Awake</c>, comme Unity.</summary>
         public MonoBehaviour AddComponent(Type componentType)
         {
-            var component = (MonoBehaviour)Activator.CreateInstance(componentType, true);
+            var component = (MonoBehaviour)Activator.CreateInstance(componentType);
             Components.Add(component);
             Send(component, "Awake");
             return component;
@@ -37,7 +37,7 @@ namespace UnityEngine
         internal static void Send(MonoBehaviour component, string message)
         {
             const BindingFlags Flags = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
-            component.GetType().GetMethod(message, Flags, null, Type.EmptyTypes, null)?.Invoke(component, null);
+            component.GetType().GetMethod(message, Flags)?.Invoke(component, null);
         }
     }
 
@@ -72,7 +72,7 @@ namespace UnityEngine
     {
         internal static KeyCode Pressed;
 
-        public static bool GetKeyDown(KeyCode key) { return key != KeyCode.None && key == Pressed; }
+        public static bool GetKeyDown(KeyCode key) { return key == Pressed; }
     }
 
     public static class GUILayout
@@ -108,7 +108,6 @@ namespace UnityEngine
     public enum SystemLanguage
     {
         English,
-        French,
         German,
         Spanish,
         Turkish,

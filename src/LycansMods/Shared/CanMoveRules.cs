@@ -15,7 +15,7 @@ namespace LycansMods.Shared
             if (ModRegistry.FirstTime("lycans.mods.canmove.installed"))
                 On.PlayerController.CanMove += (orig, self) =>
                 {
-                    var data = new Dictionary<string, object> { ["player"] = self, [DecisionKey] = 0, ["cancel"] = HookPipeline.False };
+                    var data = new Dictionary<string, object> { ["player"] = self, [DecisionKey] = (int)CanMoveDecision.NoOpinion, ["cancel"] = HookPipeline.False };
                     HookPipeline.RunBefore(Method, data);
                     int decision = (int)data[DecisionKey];
                     return decision == (int)CanMoveDecision.NoOpinion ? orig(self) : decision == (int)CanMoveDecision.Allow;
