@@ -168,9 +168,7 @@ namespace LycansMods.Shared
             try
             {
                 // A null locale asks for the table of the currently selected locale.
-                var table = LocalizationSettings.StringDatabase
-                    .GetTable((UnityEngine.Localization.Tables.TableReference)"UI Text",
-                        (UnityEngine.Localization.Locale)null);
+                var table = LocalizationSettings.StringDatabase.GetTable("UI Text", null);
                 if (table == null)
                     return;
                 foreach (var pair in Entries())
