@@ -12,7 +12,7 @@ namespace LycansMod.CanMoveWhileAiming
         public const string Name = "Lycans Hunter Can Move While Aiming";
         public const string Version = "1.0.1";
         public const string Status = "stable";
-        private const int Priority = 120;
+        private const int MovementPriority = 120;
         private const int CanMovePriority = 120;
 
         private ConfigEntry<bool> _enabled;
@@ -46,7 +46,7 @@ namespace LycansMod.CanMoveWhileAiming
             CanMoveRules.Decide(CanMovePriority, Name, OnCanMove);
             // Multiplies the speed rather than setting it, so it combines with other movement
             // modifiers at other priorities.
-            MovementRules.Before(Priority, Name, ctx => ctx.Speed *= GetMultiplier(ctx.Player));
+            MovementRules.Before(MovementPriority, Name, ctx => ctx.Speed *= GetMultiplier(ctx.Player));
 
             Logger.LogInfo($"{Name} {Version} chargé.");
         }
