@@ -5,7 +5,7 @@ using System;
 
 namespace LycansMod.CanMoveWhileAiming
 {
-    [BepInPlugin("lycans.canmove-aiming", Name, Version)]
+    [BepInPlugin(Guid, Name, Version)]
     public class Plugin : BaseUnityPlugin
     {
         public const string Guid = "lycans.canmove-aiming";
